@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class bl_PaypalProduct : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+    void Update()
+    {
+
+    }
+}
