@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
-using bl_Utils;
+using static bl_Utils;
 public class bl_Tooltip : Singleton<bl_Tooltip>
 {
     [Separator("Settings")]

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,5 +45,45 @@ namespace Belranix.Store
         public string Name = "+100 LS-COINS";
         public int Amount = 100;
         public float Price = 0.99f;
+    }
+
+    /// <summary>
+    /// A store category: its items, and the one in use.
+    /// </summary>
+    [System.Serializable]
+    public class bl_Category
+    {
+        public string Name;
+        public List<bl_StoreItem> Items = new List<bl_StoreItem>();
+
+        public bl_StoreItem GetItem(int id)
+        {
+            return Items[id];
+        }
+
+        public void ResetProducts()
+        {
+            foreach (bl_StoreItem item in Items)
+            {
+                item.isPurchase = false;
+                item.isUsed = false;
+            }
+        }
+
+        /// <summary>
+        /// Item id becomes the one in use; the others are not.
+        /// </summary>
+        public void SetActualProduct(int id)
+        {
+            for (int i = 0; i < Items.Count; i++)
+            {
+                Items[i].isUsed = (i == id);
+            }
+        }
+
+        bl_StoreItem ActualProduct { get { return Items.Find(i => i.isUsed); } }
+        public Material ActualMaterial { get { return ActualProduct?.Material; } }
+        public Texture ActualTexture { get { return ActualProduct?.Texture; } }
+        public Sprite ActualSprite { get { return ActualProduct?.Sprite; } }
     }
 }
