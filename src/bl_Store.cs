@@ -38,6 +38,7 @@ public class bl_Store : bl_MonoBehaviour
     private bool CanPurchaseCoins = true;
     private List<GameObject> cacheLastList = new List<GameObject>();
     private List<Button> CategoryButtons = new List<Button>();
+    private int LastCoinsID;
 
     void Awake()
     {
@@ -95,6 +96,7 @@ public class bl_Store : bl_MonoBehaviour
         // is written.
         if (Paypal.Process(product, id))
         {
+            LastCoinsID = id;
             WaitingUI.SetActive(true);
             WaitingWindow.SetActive(true);
             ChekingWindow.SetActive(false);
@@ -115,10 +117,13 @@ public class bl_Store : bl_MonoBehaviour
     }
 
     /// <summary>
-    /// Receives the transaction id and status from Paypal and switches to the finish window.
+    /// Receives the transaction id and status from Paypal, credits the pack's coins and switches to
+    /// the finish window.
     /// </summary>
     public void CheckCallback(string txn, string status)
     {
+        Data.MakeCoinPurchase(LastCoinsID);
+        UpdateUI();
         FinalText.text = string.Format("YOUR PURCHASE WAS SUCESSFULLY PROCESSED WITH STATUS: {0}!\n<size=10>YOU TRANSACTION ID IS:</size>", status);
         TxnInput.text = txn;
         WaitingWindow.SetActive(false);

@@ -207,7 +207,8 @@ public class bl_StoreData : ScriptableObject
 
     public void MakeCoinPurchase(int id)
     {
-
+        Coins += CoinsProducts[id].Amount;
+        GameData.UpdateCoins(Coins);
     }
 
     public bl_Category GetCategory(int id)
