@@ -88,7 +88,7 @@ public class bl_Facebook : Singleton<bl_Facebook>
         // Profile is left null, so picture listeners in bl_FacebookUI ignore this update.
         UIInfo Ui = new UIInfo();
         userName = (UpperCase) ? userName.ToUpper() : userName;
-        Ui.UserName = string.Format(UserNameFormat, UserName);
+        Ui.UserName = string.Format(UserNameFormat, userName);
         Ui.Profile = null;
         m_OnUpdateInfo.Invoke(Ui);
 
