@@ -157,9 +157,10 @@ public class bl_TranslateData : ScriptableObject
         {
             if (Reference == null || Reference.Count <= 0) { return; }
 
+            string text = GetTranslateText(lang);
             for (int i = 0; i < Reference.Count; i++)
             {
-                Reference[i].Set(GetTranslateText(lang));
+                Reference[i].Set(string.IsNullOrEmpty(text) ? Info.Key : text);
             }
         }
 

@@ -63,6 +63,10 @@ public class bl_TranslateManager : bl_MonoBehaviour
                 return "de";
             case Languages.Italian:
                 return "it";
+            case Languages.Russo:
+                return "ru";
+            case Languages.Japan:
+                return "ja";
         }
 
         return "es";
