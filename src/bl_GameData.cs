@@ -64,9 +64,9 @@ public class bl_GameData : ScriptableObject
 
     public void SetCoin(int coins)
     {
-        // SetCoin starts from 0 for a missing key, but GetCoins defaults to InitialCoins. With 10
-        // initial coins, SetCoin(5) stores 5, not 15.
-        int c = PlayerPrefs.GetInt(CoinsKey, 0);
+        // A missing key starts from InitialCoins, as GetCoins does: with 10 initial coins,
+        // SetCoin(5) stores 15.
+        int c = PlayerPrefs.GetInt(CoinsKey, InitialCoins);
         c += coins;
         PlayerPrefs.SetInt(CoinsKey, c);
     }
