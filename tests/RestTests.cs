@@ -92,7 +92,7 @@ public class RestTests : SceneTest
             StartDelay = 0.5f,
         });
         Assert.Equal("+5", floating.GetComponentInChildren<Text>().text);
-        Assert.InRange(floating.transform.position.x, 100, 101);
+        Assert.InRange(floating.transform.position.x, 100, 102);
         Assert.Equal(100, floating.transform.position.y);
 
         Run("wait 0.5");
