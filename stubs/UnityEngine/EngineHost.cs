@@ -94,7 +94,7 @@ namespace UnityEngine
         /// </summary>
         public static IEnumerable<GameObject> Objects() { return Player.ActiveObjects().ToList(); }
 
-        public static string PathOf(GameObject go)
+        static string PathOf(GameObject go)
         {
             Transform p = go.transform.parent;
             return p == null ? go.name : PathOf(p.gameObject) + "/" + go.name;

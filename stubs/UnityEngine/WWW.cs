@@ -51,7 +51,6 @@ namespace UnityEngine
 
         public string url { get; }
         public string error { get; private set; }
-        public bool isDone { get { return request.IsCompleted; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         /// <summary>
