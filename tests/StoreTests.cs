@@ -25,6 +25,19 @@ public class StoreTests : SceneTest
         Run($"click CategoryPrefab(Clone)#{category}\nclick ItemPrefab(Clone)#{id}\nclick ItemPrefab(Clone)#{id}");
     }
 
+    /// <summary>
+    /// Buys and equips each (category, item), then loads the scene afresh.
+    /// </summary>
+    static void EquipAndRelaunch(params (int Category, int Id)[] items)
+    {
+        Scene.Load(Services);
+        Run("click OpenStore");
+        foreach ((int Category, int Id) item in items)
+            Equip(item.Category, item.Id);
+        EngineHost.Reset();
+        Scene.Load(Services);
+    }
+
     [Fact]
     public void StoreIsBuiltHiddenThenOpensAndCloses()
     {
@@ -93,13 +106,7 @@ public class StoreTests : SceneTest
     [Fact]
     public void RelaunchShowsTheSavedCoinsPurchasesAndItemsInUse()
     {
-        Scene.Load(Services);
-        Run("click OpenStore");
-        Equip(0, 1);
-        Equip(1, 1);
-
-        EngineHost.Reset();
-        Scene.Load(Services);
+        EquipAndRelaunch((0, 1), (1, 1));
         string shown = Run("click OpenStore");
         Assert.Contains("Canvas/Store/Content/Coins | Text \"30\"", shown);
         Assert.Equal(("PURCHASED", "IN-USE"), (Entry(1).PriceText.text, Entry(1).ButtonText.text));
@@ -148,14 +155,7 @@ public class StoreTests : SceneTest
     [Fact]
     public void ApplicatorsWearTheEquippedProductsAtStart()
     {
-        Scene.Load(Services);
-        Run("click OpenStore");
-        Equip(0, 1);
-        Equip(1, 1);
-        Equip(2, 0);
-
-        EngineHost.Reset();
-        Scene.Load(Services);
+        EquipAndRelaunch((0, 1), (1, 1), (2, 0));
         string shown = Run("wait 0.1");
         Assert.Contains("Cube | Renderer [Red]", shown);
         Assert.Contains("Skin | Renderer [SkinMaterial Wood]", shown);
