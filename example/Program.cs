@@ -1,5 +1,6 @@
-// The start: starts the services' stand-ins, builds the scene, signs in the Facebook account named
-// on the command line (NAME ID), then runs the commands read from standard input.
+// The start: starts the services' stand-ins, loads the sign-in scene, in which the Facebook account
+// named on the command line (NAME ID) signs in, then the game's scene, then runs the commands read
+// from standard input.
 using System;
 using Services;
 using UnityEngine;

@@ -1,5 +1,6 @@
-// The scene, as a Unity scene file would hold it: the objects, their serialized fields and the
-// buttons' persistent listeners; and the commands that the example reads.
+// The scenes, the sign-in one and the game's, as Unity scene files would hold them: the objects,
+// their serialized fields and the buttons' persistent listeners; and the commands that the example
+// reads.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -14,11 +15,14 @@ using UnityEngine.UI;
 public static class Scene
 {
     /// <summary>
-    /// Sets the web page's stand-in and loads the scene, its URL fields pointed at the services.
+    /// Sets the web page's stand-in and loads the sign-in scene; once the frame in which the page
+    /// answers has run, loads the game's scene, its URL fields pointed at the services.
     /// </summary>
     public static void Load(LocalServices services, string userName = null, string userId = null)
     {
         EngineHost.Page = new WebPage("Facebook", userName, userId, services.Url + "picture.png").Call;
+        EngineHost.Load(BuildSignIn);
+        EngineHost.Frame();
         EngineHost.Load(() => Build(services.Url));
     }
 
@@ -60,6 +64,21 @@ public static class Scene
     {
         go.SetActive(false);
         return go;
+    }
+
+    /// <summary>
+    /// The first scene: Facebook, kept across scenes, with the UI that shows who signed in.
+    /// </summary>
+    static void BuildSignIn()
+    {
+        Transform canvas = Make("Canvas", null, typeof(Canvas)).transform;
+        GameObject facebook = Make("Facebook", canvas, typeof(bl_Facebook));
+        Set(facebook.GetComponent<bl_Facebook>(), ("m_Text", Label("Name", facebook.transform, "")));
+        Make("FacebookName", canvas, typeof(Text), typeof(bl_FacebookUI)).GetComponent<bl_FacebookUI>().m_Type = bl_FacebookUI.Type.UserName;
+        Make("FacebookPicture", canvas, typeof(RawImage), typeof(bl_FacebookUI)).GetComponent<bl_FacebookUI>().m_Type = bl_FacebookUI.Type.Picture;
+        GameObject welcome = Make("Welcome", canvas, typeof(bl_FacebookWelcome));
+        GameObject welcomeUI = Make("WelcomeUI", welcome.transform, typeof(Animator));
+        Set(welcome.GetComponent<bl_FacebookWelcome>(), ("m_Text", Label("Text", welcomeUI.transform, "")), ("WelcomeUI", welcomeUI));
     }
 
     static void Build(string url)
@@ -139,13 +158,6 @@ public static class Scene
             ("From", Languages.English), ("To", Languages.Russo), ("TextToTranslate", "HELLO WORLD"));
 
         // Facebook.
-        GameObject facebook = Make("Facebook", canvas, typeof(bl_Facebook));
-        Set(facebook.GetComponent<bl_Facebook>(), ("m_Text", Label("Name", facebook.transform, "")));
-        Make("FacebookName", canvas, typeof(Text), typeof(bl_FacebookUI)).GetComponent<bl_FacebookUI>().m_Type = bl_FacebookUI.Type.UserName;
-        Make("FacebookPicture", canvas, typeof(RawImage), typeof(bl_FacebookUI)).GetComponent<bl_FacebookUI>().m_Type = bl_FacebookUI.Type.Picture;
-        GameObject welcome = Make("Welcome", canvas, typeof(bl_FacebookWelcome));
-        GameObject welcomeUI = Make("WelcomeUI", welcome.transform, typeof(Animator));
-        Set(welcome.GetComponent<bl_FacebookWelcome>(), ("m_Text", Label("Text", welcomeUI.transform, "")), ("WelcomeUI", welcomeUI));
         Button invite = Btn("Invite", canvas, null, "INVITE");
         invite.onClick.AddListener(invite.gameObject.AddComponent<bl_FacebookInvite>().Invite);
         Button share = Btn("Share", canvas, null, "SHARE");

@@ -26,16 +26,17 @@ public class StoreTests : SceneTest
     }
 
     /// <summary>
-    /// Buys and equips each (category, item), then loads the scene afresh.
+    /// Signed in as userName (none if null), buys and equips each (category, item), then loads the
+    /// scenes afresh, signed in as the same name.
     /// </summary>
-    static void EquipAndRelaunch(params (int Category, int Id)[] items)
+    static void EquipAndRelaunch(string userName, params (int Category, int Id)[] items)
     {
-        Scene.Load(Services);
+        Scene.Load(Services, userName, "1");
         Run("click OpenStore");
         foreach ((int Category, int Id) item in items)
             Equip(item.Category, item.Id);
         EngineHost.Reset();
-        Scene.Load(Services);
+        Scene.Load(Services, userName, "1");
     }
 
     [Fact]
@@ -104,9 +105,9 @@ public class StoreTests : SceneTest
     }
 
     [Fact]
-    public void RelaunchShowsTheSavedCoinsPurchasesAndItemsInUse()
+    public void RelaunchShowsTheSignedInPlayersSavedCoinsPurchasesAndItemsInUse()
     {
-        EquipAndRelaunch((0, 1), (1, 1));
+        EquipAndRelaunch("Ada", (0, 1), (1, 1));
         string shown = Run("click OpenStore");
         Assert.Contains("Canvas/Store/Content/Coins | Text \"30\"", shown);
         Assert.Equal(("PURCHASED", "IN-USE"), (Entry(1).PriceText.text, Entry(1).ButtonText.text));
@@ -155,7 +156,7 @@ public class StoreTests : SceneTest
     [Fact]
     public void ApplicatorsWearTheEquippedProductsAtStart()
     {
-        EquipAndRelaunch((0, 1), (1, 1), (2, 0));
+        EquipAndRelaunch(null, (0, 1), (1, 1), (2, 0));
         string shown = Run("wait 0.1");
         Assert.Contains("Cube | Renderer [Red]", shown);
         Assert.Contains("Skin | Renderer [SkinMaterial Wood]", shown);

@@ -39,10 +39,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Builds a scene: objects made by build wake together once it returns, as a loaded scene's do.
+        /// Builds a scene beside those loaded before: objects made by build wake together once it
+        /// returns, as a loaded scene's do; the others' have woken already.
         /// </summary>
         public static void Load(Action build)
         {
+            List<Transform> loaded = Player.Roots.ToList();
             Player.Loading = true;
             try
             {
@@ -52,7 +54,7 @@ namespace UnityEngine
             {
                 Player.Loading = false;
             }
-            foreach (Transform root in Player.Roots.ToList())
+            foreach (Transform root in Player.Roots.Except(loaded).ToList())
                 Player.Activate(root.gameObject);
         }
 
