@@ -187,6 +187,7 @@ public class bl_Facebook : Singleton<bl_Facebook>
         {//if there is a error show it
             Debug.LogError(w.error);
         }
+        w.Dispose();
     }
 
     /// <summary>

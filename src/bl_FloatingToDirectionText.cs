@@ -41,6 +41,7 @@ public class bl_FloatingToDirectionText : bl_MonoBehaviour
 	    if(m_Canvas == null)
 	    {
 	       Destroy(gameObject);
+	       return;
 	    }
 
 	    transform.position = bl_Extensions.CalculatePositionFromTransformToRectTransform(m_Canvas,_info.InitPosition, Camera.main);

@@ -139,6 +139,7 @@ public class bl_TranslateData : ScriptableObject
     public void UpdateList(List<Translates> lis)
     {
         m_Translates = lis;
+        cacheTranslates.Clear();
     }
 
     public void OnLanguageChange()

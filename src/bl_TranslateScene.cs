@@ -96,7 +96,7 @@ public class bl_TranslateScene : bl_MonoBehaviour
         {
             GUI.DrawTexture(new Rect(Screen.width / 2 - 200, Screen.height / 2 - 10, 400, 20), BarText);
             GUI.color = Color.green;
-            float barSize = 400 / cacheTranslate.Count;
+            float barSize = 400f / cacheTranslate.Count;
             float total = current * barSize;
             GUI.DrawTexture(new Rect(Screen.width / 2 - 200, Screen.height / 2 - 10, total, 20), BarText);
             GUI.color = Color.white;

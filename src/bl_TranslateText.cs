@@ -34,7 +34,8 @@ public class bl_TranslateText : bl_MonoBehaviour
 
     void OnDestroy()
     {
-        Data.CleanReferences();
+        if (Data != null)
+            Data.CleanReferences();
     }
 
     public void Set(string trans)
