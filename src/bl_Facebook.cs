@@ -37,7 +37,7 @@ public class bl_Facebook : Singleton<bl_Facebook>
     {
         get
         {
-            return (bl_Facebook)mInstance;
+            return mInstance;
         }
         set
         {

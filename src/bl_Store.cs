@@ -283,7 +283,7 @@ public class bl_Store : bl_MonoBehaviour
     {
         for (int i = 0; i < Data.AllProductsCount; i++)
         {
-            GameObject inst = Instantiate(CategoryPrefab) as GameObject;
+            GameObject inst = Instantiate(CategoryPrefab);
             inst.GetComponent<bl_CategoryButton>().Set(Data.GetCategory(i), i, this);
             inst.transform.SetParent(CategoryPanel, false);
             CategoryButtons.Add(inst.GetComponent<Button>());
@@ -294,7 +294,7 @@ public class bl_Store : bl_MonoBehaviour
     {
         for (int i = 0; i < Data.CoinsProducts.Count; i++)
         {
-            GameObject inst = Instantiate(CoinsPrefab) as GameObject;
+            GameObject inst = Instantiate(CoinsPrefab);
             inst.GetComponent<bl_CoinsOptionUI>().Set(Data.CoinsProducts[i], i, this);
             inst.transform.SetParent(CoinsPanel, false);
         }
@@ -311,7 +311,7 @@ public class bl_Store : bl_MonoBehaviour
         bl_Category category = Data.GetCategory(id);
         for (int i = 0; i < category.Items.Count; i++)
         {
-            GameObject inst = Instantiate(ItemPrefab) as GameObject;
+            GameObject inst = Instantiate(ItemPrefab);
             inst.GetComponent<bl_StoreProductUI>().Set(category.GetItem(i), i, id, this);
             inst.transform.SetParent(ItemsPanel, false);
             cacheLastList.Add(inst);

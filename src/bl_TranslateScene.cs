@@ -45,7 +45,7 @@ public class bl_TranslateScene : bl_MonoBehaviour
 
         isRequesting = true;
 
-        string key = t.Info.Key.ToString();
+        string key = t.Info.Key;
         WWWForm wf = new WWWForm();
         wf.AddField("text", key);
         wf.AddField("from", GetLanguageCode(from));

@@ -16,7 +16,7 @@ public class bl_TranslateText : bl_MonoBehaviour
         m_Text = GetComponent<Text>();
         if (string.IsNullOrEmpty(Key))
         {
-            Key = this.m_Text.text.ToString();
+            Key = this.m_Text.text;
         }
         Data = TranslateData;
         if (Data == null) { this.enabled = false; return; }

@@ -29,7 +29,7 @@ namespace Belranix.Store.Paypal
             if (product.Price <= 0) { return false; }
 
             StringBuilder serverString = new StringBuilder();
-            string PriceStr = string.Format("{0:0.00}", product.Price).ToString().Replace(",", ".");
+            string PriceStr = string.Format("{0:0.00}", product.Price).Replace(",", ".");
             var URLBase = SandBox ? PaypalSandboxUrl : PaypalUrl;
             serverString.Append(URLBase + "?cmd=_xclick&no_shipping=1&no_note=1&currency_code=" + CurrencyCode.ToString() + "&business=" + BussinesEmail);
             serverString.Append("&amount=" + PriceStr);
