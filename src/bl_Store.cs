@@ -200,8 +200,7 @@ public class bl_Store : bl_MonoBehaviour
         if (cacheLastList.Count <= 0)
             return;
 
-        List<bl_StoreProductUI> list = new List<bl_StoreProductUI>();
-        list = cacheLastList.Select(s => s.GetComponent<bl_StoreProductUI>()).ToList();
+        List<bl_StoreProductUI> list = cacheLastList.Select(s => s.GetComponent<bl_StoreProductUI>()).ToList();
 
         switch (id)
         {

@@ -45,9 +45,8 @@ public class bl_TranslateScene : bl_MonoBehaviour
 
         isRequesting = true;
 
-        string key = t.Info.Key;
         WWWForm wf = new WWWForm();
-        wf.AddField("text", key);
+        wf.AddField("text", t.Info.Key);
         wf.AddField("from", GetLanguageCode(from));
         wf.AddField("to", GetLanguageCode(to));
         WWW w = new WWW(APIUrl, wf);
