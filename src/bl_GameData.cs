@@ -39,16 +39,16 @@ public class bl_GameData : ScriptableObject
     public void SetPlayTime()
     {
         // A missing key counts as 0.
-        int AP = PlayerPrefs.GetInt(PlayTimesKey, 0);
-        AP++;
-        PlayerPrefs.SetInt(PlayTimesKey, AP);
+        int playTimes = PlayerPrefs.GetInt(PlayTimesKey, 0);
+        playTimes++;
+        PlayerPrefs.SetInt(PlayTimesKey, playTimes);
     }
 
     public bool CheckBestScore(int score)
     {
-        int HP = PlayerPrefs.GetInt(BestScoreKey, 0);
+        int bestScore = PlayerPrefs.GetInt(BestScoreKey, 0);
         // An equal score is not a new best. A score of 0 or less never beats the default 0.
-        if (score > HP)
+        if (score > bestScore)
         {
             PlayerPrefs.SetInt(BestScoreKey, score);
             return true;

@@ -350,24 +350,24 @@ public class bl_Store : bl_MonoBehaviour
     }
 
     /// <summary>
-    /// Subtraction comparers; GetSortPrice puts higher prices first, since it returns player2 minus
-    /// player1.
+    /// Subtraction comparers; GetSortPrice puts higher prices first, since it returns product2 minus
+    /// product1.
     /// </summary>
-    private static int GetSortPrice(bl_StoreProductUI player1, bl_StoreProductUI player2)
+    private static int GetSortPrice(bl_StoreProductUI product1, bl_StoreProductUI product2)
     {
-        return player2.GetInfo.Price - player1.GetInfo.Price;
+        return product2.GetInfo.Price - product1.GetInfo.Price;
     }
-    private static int GetSortPriceReverse(bl_StoreProductUI player1, bl_StoreProductUI player2)
+    private static int GetSortPriceReverse(bl_StoreProductUI product1, bl_StoreProductUI product2)
     {
-        return player1.GetInfo.Price - player2.GetInfo.Price;
+        return product1.GetInfo.Price - product2.GetInfo.Price;
     }
-    private static int GetSortStatus(bl_StoreProductUI player1, bl_StoreProductUI player2)
+    private static int GetSortStatus(bl_StoreProductUI product1, bl_StoreProductUI product2)
     {
-        return player1.GetInfo.GetStatusID - player2.GetInfo.GetStatusID;
+        return product1.GetInfo.GetStatusID - product2.GetInfo.GetStatusID;
     }
-    private static int GetSortStatusReverse(bl_StoreProductUI player1, bl_StoreProductUI player2)
+    private static int GetSortStatusReverse(bl_StoreProductUI product1, bl_StoreProductUI product2)
     {
-        return player2.GetInfo.GetStatusID - player1.GetInfo.GetStatusID;
+        return product2.GetInfo.GetStatusID - product1.GetInfo.GetStatusID;
     }
     #endregion
 

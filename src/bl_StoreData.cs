@@ -61,19 +61,19 @@ public class bl_StoreData : ScriptableObject
     void Decompile(string line)
     {
         line = bl_Cripto.Decrypt(line, GetPurchasesKey);
-        string[] line2 = line.Split("|"[0]);
+        string[] categories = line.Split("|"[0]);
        
-        for (int i = 0; i < line2.Length; i++)
+        for (int i = 0; i < categories.Length; i++)
         {
-            if (!string.IsNullOrEmpty(line2[i]))
+            if (!string.IsNullOrEmpty(categories[i]))
             {
-                string[] l3 = line2[i].Split("-"[0]);
+                string[] items = categories[i].Split("-"[0]);
 
-                for (int a = 0; a < l3.Length; a++)
+                for (int a = 0; a < items.Length; a++)
                 {
-                    if (!string.IsNullOrEmpty(l3[a]))
+                    if (!string.IsNullOrEmpty(items[a]))
                     {
-                        bool s = bl_Extensions.IsTrue(bl_Extensions.ParseToInt(l3[a]));
+                        bool s = bl_Extensions.IsTrue(bl_Extensions.ParseToInt(items[a]));
                         // Indices come from position, so reordering or removing products in the
                         // asset shifts saved ownership to other items.
                         GetCategory(i).GetItem(a).isPurchase = s;
@@ -165,17 +165,17 @@ public class bl_StoreData : ScriptableObject
             line = bl_Cripto.Decrypt(line, GetInUseKey);
             if (!string.IsNullOrEmpty(line))
             {
-                string[] line2 = line.Split("|"[0]);
-                for (int i = 0; i < line2.Length; i++)
+                string[] entries = line.Split("|"[0]);
+                for (int i = 0; i < entries.Length; i++)
                 {
-                    if(!string.IsNullOrEmpty(line2[i]))
+                    if(!string.IsNullOrEmpty(entries[i]))
                     {
-                        string[] l3 = line2[i].Split("-"[0]);
+                        string[] parts = entries[i].Split("-"[0]);
                         InUseInfo info = new InUseInfo();
-                        // Each entry needs a '-'; a group without one leaves l3 with one element
-                        // and l3[1] throws.
-                        info.Category = l3[0].ParseToInt();
-                        info.Product = l3[1].ParseToInt();
+                        // Each entry needs a '-'; a group without one leaves parts with one element
+                        // and parts[1] throws.
+                        info.Category = parts[0].ParseToInt();
+                        info.Product = parts[1].ParseToInt();
                         InUseList.Add(info);
                     }
                 }
